@@ -1,0 +1,49 @@
+using Lorvedex.Commom.Classes.BaseTypes;
+using Lorvedex.Commom.Classes.Helpers;
+using Lorvedex.Commom.Classes.Interfaces;
+using System.Threading;
+
+namespace Lorvedex.Commom.Classes.Implementacao
+{
+    public class Account : IAccountProvider
+    {
+        private IMembershipProvider provider { get; set; }
+
+        public Account()
+        {
+        }
+
+        public Account(IMembershipProvider membership)
+        {
+            this.provider = membership;
+        }
+
+        public void Login(UserBase user)
+        {
+            Thread.Sleep(5000);
+            provider.CreateSession(user);
+            ICryptography cryptography = new DESCryptography();
+            ConfigHelper.AddSetting("USERNAME", cryptography.Encrypt((user as UserBase).Username));
+            ConfigHelper.AddSetting("PASSWORD", cryptography.Encrypt((user as UserBase).Password));
+            ConfigHelper.AddSetting("CNPJ_ESTABELECIMENTO", cryptography.Encrypt((user as UserBase).Estabelecimento.CNPJ));
+        }
+
+        public UserBase GetCurrentUser()
+        {
+            UserBase user = new UserBase();
+            user.Username = ConfigHelper.ReadSetting("USERNAME");
+
+            return user;
+        }
+
+        public bool IsLogged
+        {
+            get
+            {
+                string username = ConfigHelper.ReadSetting("USERNAME");
+
+                return !string.IsNullOrEmpty(username);
+            }
+        }
+    }
+}
