@@ -129,7 +129,7 @@ namespace Lorvedex.Commom.Classes
                     CamposResult result = null;
                     CamposJson retval = new CamposJson();
                     retval.CAMPOS_TIPO_PROCESSO = new CAMPOSTIPOPROCESSO();
-                    retval.CAMPOS_TIPO_PROCESSO.CAMPOS = new List<CAMPOS>();
+                    retval.CAMPOS_TIPO_PROCESSO.CAMPOS = new List<JsonObjects.CAMPOS>();
 
                     using (var webClient = new WebClient())
                     {
@@ -180,7 +180,7 @@ namespace Lorvedex.Commom.Classes
 
                     retval = new CamposJson();
                     retval.CAMPOS_TIPO_PROCESSO = new CAMPOSTIPOPROCESSO();
-                    retval.CAMPOS_TIPO_PROCESSO.CAMPOS = new List<CAMPOS>();
+                    retval.CAMPOS_TIPO_PROCESSO.CAMPOS = new List<JsonObjects.CAMPOS>();
 
                     if (result.Campos.Count > 0)
                         retval.CAMPOS_TIPO_PROCESSO.CAMPOS.AddRange(CarregarCampos(result.Campos));
@@ -196,9 +196,9 @@ namespace Lorvedex.Commom.Classes
             }
         }
 
-        private List<CAMPOS> CarregarCampos(List<Campo> campos)
+        private List<JsonObjects.CAMPOS> CarregarCampos(List<Campo> campos)
         {
-            var result = new List<CAMPOS>();
+            var result = new List<JsonObjects.CAMPOS>();
 
             campos.ForEach(campo =>
                 {
@@ -214,7 +214,7 @@ namespace Lorvedex.Commom.Classes
                             });
                         });
 
-                    result.Add(new CAMPOS()
+                    result.Add(new JsonObjects.CAMPOS()
                     {
                         CAMPO = new CAMPO()
                         {

@@ -1,0 +1,6 @@
+namespace Lorvedex.Commom.Classes.JsonObjects
+{
+    public class RESPONSE
+    {
+    }
+}
