@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using DocumentService;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -7,8 +9,9 @@ using Xunit;
 namespace valleVex.Tests
 {
     /// <summary>
-    /// Tests that use the local store share an application-data folder of their own
-    /// that is removed afterwards; no two tests run at once.
+    /// Tests that use the local store or the document service share an application-data folder of
+    /// their own and a stand-in service on the address of the tests' ExternalBaseUrl, with a copy of
+    /// its data; both are removed afterwards. No two tests run at once.
     /// </summary>
     [CollectionDefinition("Store")]
     public class StoreCollection : ICollectionFixture<StoreFixture> { }
@@ -16,10 +19,38 @@ namespace valleVex.Tests
     public class StoreFixture : IDisposable
     {
         public static readonly string AppData = Path.Combine(Path.GetTempPath(), "valleVex-tests-" + Guid.NewGuid().ToString("N"));
+        public static readonly string ServiceData = Path.Combine(AppData, "service");
+        public static DocumentServer Server;
+
+        /// <summary>
+        /// The tests run as the program: executing this assembly's empty entry point makes it the
+        /// process's entry assembly, whose version the sign-in checks against the update file.
+        /// </summary>
+        public static void Main()
+        {
+        }
 
         public StoreFixture()
         {
+            if (Assembly.GetEntryAssembly() == null)
+                AppDomain.CurrentDomain.ExecuteAssembly(typeof(StoreFixture).Assembly.Location);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
+            Directory.CreateDirectory(ServiceData);
+            foreach (var file in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data")))
+                File.Copy(file, Path.Combine(ServiceData, Path.GetFileName(file)));
+            SetVersion(Assembly.GetEntryAssembly().GetName().Version.ToString());
+            StartService();
+        }
+
+        public static void SetVersion(string version)
+        {
+            File.WriteAllText(Path.Combine(ServiceData, "updater.xml"), "<item><version>" + version + "</version></item>");
+        }
+
+        public static void StartService()
+        {
+            Server = new DocumentServer(System.Configuration.ConfigurationManager.AppSettings["ExternalBaseUrl"], ServiceData);
+            Server.Start();
         }
 
         public static void Clear()
@@ -30,6 +61,7 @@ namespace valleVex.Tests
 
         public void Dispose()
         {
+            Server.Stop();
             if (Directory.Exists(AppData))
                 Directory.Delete(AppData, true);
         }

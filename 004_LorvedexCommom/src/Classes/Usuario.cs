@@ -97,13 +97,14 @@ namespace Lorvedex.Commom.Classes
                 DeleteAll();
 
                 var versao = Assembly.GetEntryAssembly().GetName().Version;
-                var request = WebRequest.Create("https://app.printer-updates.example/admin/impressoraVirtual/updater.xml");
+                var request = WebRequest.Create(ConfigurationManager.AppSettings["UpdaterUrl"]);
                 request.CachePolicy = new HttpRequestCachePolicy(HttpRequestCacheLevel.NoCacheNoStore);
                 var response = request.GetResponse();
                 var sr = response.GetResponseStream();
                 XmlDocument xDoc = new XmlDocument();
-                XmlNodeList xNodes = xDoc.SelectNodes("item");
                 xDoc.Load(sr);
+                response.Close();
+                XmlNodeList xNodes = xDoc.SelectNodes("item");
                 Version verVersao = null;
                 foreach (XmlNode xn in xNodes)
                 {
@@ -174,6 +175,7 @@ namespace Lorvedex.Commom.Classes
                     responseUsuario.AUTENTICACAO_USUARIO.USUARIO = new Usuario()
                     {
                         COD_EMPRESA = usuarioLogado.Usuario.CodEmpresa.ToString(),
+                        NOM_EMPRESA = usuarioLogado.Usuario.Empresa.NomEmpresa,
                         COD_USUARIO = usuarioLogado.Usuario.CodUsuario.ToString(),
                         NOM_USUARIO = usuarioLogado.Usuario.NomUsuario,
                         DSC_LOGIN = username,
