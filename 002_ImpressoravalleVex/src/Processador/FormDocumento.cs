@@ -15,6 +15,7 @@ using Lorvedex.Commom.Exceptions;
 using Lorvedex.Commom.Enums;
 using Lorvedex.Commom.Database;
 using Lorvedex.Commom.Classes.JsonObjects;
+using CAMPOS = Lorvedex.Commom.Classes.JsonObjects.CAMPOS;
 
 namespace Processador
 {
