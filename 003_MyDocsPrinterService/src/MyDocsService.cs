@@ -24,9 +24,6 @@ namespace MyDocsPrinterService
         protected override void OnStart(string[] args)
         {
 
-            while (!System.Diagnostics.Debugger.IsAttached)
-                Thread.Sleep(1000);
-
             try
             {
                 // RUn never returns, so it is started on a thread-pool thread through BeginInvoke
