@@ -45,7 +45,7 @@ namespace ZalvoRia
 
             var x64 = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432"));
  
-            AutoUpdater.Start("https://app.vendor.example/admin/impressoraVirtual/updater.xml");
+            AutoUpdater.Start(ConfigHelper.ReadSetting("UpdaterUrl"));
             // Monitoring starts before the login window is shown, so files dropped there are
             // picked up even before anyone signs in.
             iomh.StartMonitor(tempPath);
