@@ -166,6 +166,25 @@ namespace valleVex.Tests
         }
 
         [Fact]
+        public void PdfFailureIsFiledAsPending()
+        {
+            new Usuario().Login("ANA", "ana123", false);
+            File.WriteAllText(job, "isto não é PostScript");
+            var antes = ReceivedCount();
+
+            var messages = Ui.Run(() =>
+            {
+                var form = OpenRecibo();
+                Ui.Find<Control>(form, "NUM_CPF").Text = "52998224725";
+                Enviar(form);
+            });
+
+            Assert.Contains(messages, m => m.StartsWith("Ocorreu um erro ao gerar o arquivo PDF"));
+            Assert.Equal(antes, ReceivedCount());
+            Assert.Equal(UploadStatus.Cancelado, new RoverPrintDb().ArquivosPendentes.Single().Status);
+        }
+
+        [Fact]
         public void DroppedFileReachesTheProcessorThatOpensTheForm()
         {
             new Usuario().Login("ANA", "ana123", false);
