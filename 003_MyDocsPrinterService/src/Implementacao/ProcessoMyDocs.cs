@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using Lorvedex.Commom.Classes;
 using Lorvedex.Commom.Database;
 using Lorvedex.Commom.Enums;
 using Lorvedex.Commom.Model.Db;
@@ -46,7 +44,7 @@ namespace MyDocsPrinterService.Implementacao
                 var success = true;
                 try
                 {
-                    WsMyDocs.UploadDocumento(arquivo.codProcesso, arquivo.IndCapturarSemClassificar, arquivo.TipoProcesso.Codigo, arquivo.Estabelecimento, arquivo.TipoDocumento, "I", File.ReadAllBytes(arquivo.UrlArquivo), "PDF", arquivo.ArrayCampos);
+                    FileUpload.Enviar(arquivo);
                 }
                 catch (System.Exception)
                 {

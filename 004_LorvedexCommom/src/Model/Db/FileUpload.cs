@@ -9,8 +9,8 @@ using Lorvedex.Commom.Enums;
 namespace Lorvedex.Commom.Model.Db
 {
     /// <summary>
-    /// Sends the signed-in user's pending documents again. The PDF path, the process code and the
-    /// unclassified flag come from the full record with the same ID in Arquivos.
+    /// Sends the signed-in user's pending documents again, from the full record with the same ID in
+    /// Arquivos: the pending copy does not carry the PDF path, the process code or the unclassified flag.
     /// </summary>
     public class FileUpload
     {
@@ -37,7 +37,7 @@ namespace Lorvedex.Commom.Model.Db
 
                 try
                 {
-                    WsMyDocs.UploadDocumento(arquivo.codProcesso, arquivo.IndCapturarSemClassificar, item.TipoProcesso.Codigo, item.Estabelecimento, item.TipoDocumento, "I", File.ReadAllBytes(arquivo.UrlArquivo), "PDF", item.ArrayCampos);
+                    Enviar(arquivo);
                 }
                 catch (Exception)
                 {
@@ -53,6 +53,12 @@ namespace Lorvedex.Commom.Model.Db
 
             if (falhas > 0)
                 throw new InvalidOperationException(string.Format("{0} documento(s) não puderam ser enviados.", falhas));
+        }
+
+        /// <summary>Uploads a stored record's PDF with its fields, as FormDocumento sends one.</summary>
+        public static void Enviar(Arquivo arquivo)
+        {
+            WsMyDocs.UploadDocumento(arquivo.codProcesso, arquivo.IndCapturarSemClassificar, arquivo.TipoProcesso.Codigo, arquivo.Estabelecimento, arquivo.TipoDocumento, "I", File.ReadAllBytes(arquivo.UrlArquivo), "PDF", arquivo.ArrayCampos);
         }
 
         /// <summary>
