@@ -25,18 +25,6 @@ namespace valleVex.Tests
             File.WriteAllText(job, "%!PS\n/Helvetica findfont 20 scalefont setfont 72 720 moveto (Recibo valleVex) show showpage\n");
         }
 
-        static int ReceivedCount()
-        {
-            return Directory.Exists(StoreFixture.Server.Recebidos) ? Directory.GetDirectories(StoreFixture.Server.Recebidos).Length : 0;
-        }
-
-        static JObject LastReceived(out byte[] pdf)
-        {
-            var pasta = Directory.GetDirectories(StoreFixture.Server.Recebidos).OrderBy(d => d).Last();
-            pdf = File.ReadAllBytes(Path.Combine(pasta, "documento.pdf"));
-            return JObject.Parse(File.ReadAllText(Path.Combine(pasta, "dados.json")));
-        }
-
         static string Campo(JObject dados, string nome)
         {
             return (string)dados["lstCampos"].First(c => (string)c["NomCampo"] == nome)["Valor"];
@@ -76,7 +64,7 @@ namespace valleVex.Tests
             });
 
             byte[] pdf;
-            var dados = LastReceived(out pdf);
+            var dados = StoreFixture.LastReceived(out pdf);
             Assert.Equal("%PDF", System.Text.Encoding.ASCII.GetString(pdf, 0, 4));
             Assert.Equal(202, (int)dados["CodigoTipoDocumento"]);
             Assert.Equal(101, (int)dados["CodigoEstabelecimento"]);
@@ -115,7 +103,7 @@ namespace valleVex.Tests
             });
 
             byte[] pdf;
-            var dados = LastReceived(out pdf);
+            var dados = StoreFixture.LastReceived(out pdf);
             Assert.Equal(5002, (int)dados["CodigoProcesso"]);
             Assert.Equal(203, (int)dados["CodigoTipoDocumento"]);
             Assert.Equal("Maria Alves", Campo(dados, "NOM_FUNCIONARIO"));
@@ -126,7 +114,7 @@ namespace valleVex.Tests
         public void RequiredFieldEmptyOrInvalidCpfIsRefusedAndNothingSent()
         {
             new Usuario().Login("ANA", "ana123", false);
-            var antes = ReceivedCount();
+            var antes = StoreFixture.ReceivedCount();
 
             var messages = Ui.Run(() =>
             {
@@ -139,7 +127,7 @@ namespace valleVex.Tests
             });
 
             Assert.Equal(new[] { "O campo CPF é obrigatório", "O Valor digitado para o campo CPF é inválido." }, messages);
-            Assert.Equal(antes, ReceivedCount());
+            Assert.Equal(antes, StoreFixture.ReceivedCount());
             Assert.Empty(new RoverPrintDb().Arquivos);
         }
 
@@ -170,7 +158,7 @@ namespace valleVex.Tests
         {
             new Usuario().Login("ANA", "ana123", false);
             File.WriteAllText(job, "isto não é PostScript");
-            var antes = ReceivedCount();
+            var antes = StoreFixture.ReceivedCount();
 
             var messages = Ui.Run(() =>
             {
@@ -180,7 +168,7 @@ namespace valleVex.Tests
             });
 
             Assert.Contains(messages, m => m.StartsWith("Ocorreu um erro ao gerar o arquivo PDF"));
-            Assert.Equal(antes, ReceivedCount());
+            Assert.Equal(antes, StoreFixture.ReceivedCount());
             Assert.Equal(UploadStatus.Cancelado, new RoverPrintDb().ArquivosPendentes.Single().Status);
         }
 

@@ -37,12 +37,6 @@ namespace valleVex.Tests
             return arquivo;
         }
 
-        static JObject LastReceived()
-        {
-            var pasta = Directory.GetDirectories(StoreFixture.Server.Recebidos).OrderBy(d => d).Last();
-            return JObject.Parse(File.ReadAllText(Path.Combine(pasta, "dados.json")));
-        }
-
         [Fact]
         public void UploadSendsPendingDocumentsAndFilesThemAsSent()
         {
@@ -51,7 +45,8 @@ namespace valleVex.Tests
 
             new ProcessoMyDocs<Upload>().Process();
 
-            var dados = LastReceived();
+            byte[] pdf;
+            var dados = StoreFixture.LastReceived(out pdf);
             Assert.Equal(5001, (int)dados["CodigoProcesso"]);
             Assert.Equal("Maria Alves", (string)dados["lstCampos"][0]["Valor"]);
             Assert.Empty(new RoverPrintDb().ArquivosPendentes);
@@ -85,11 +80,11 @@ namespace valleVex.Tests
         {
             var salvo = Gravado(UploadStatus.Salvo);
             Gravado(UploadStatus.Cancelado);
-            var antes = Directory.Exists(StoreFixture.Server.Recebidos) ? Directory.GetDirectories(StoreFixture.Server.Recebidos).Length : 0;
+            var antes = StoreFixture.ReceivedCount();
 
             new ProcessoMyDocs<EnvioDados>().Process();
 
-            Assert.Equal(antes + 1, Directory.GetDirectories(StoreFixture.Server.Recebidos).Length);
+            Assert.Equal(antes + 1, StoreFixture.ReceivedCount());
             Assert.Equal(salvo.ID, new RoverPrintDb().ArquivosEnviados.Single().ID);
             Assert.Equal(UploadStatus.Concluido, new RoverPrintDb().Arquivos.Single(a => a.ID == salvo.ID).Status);
 

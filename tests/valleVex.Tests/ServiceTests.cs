@@ -151,9 +151,9 @@ namespace valleVex.Tests
 
             WsMyDocs.UploadDocumento(5001, false, 31, new Estabelecimento { Codigo = 101, Descricao = "Loja Porto Alegre" }, new TipoDocumento { Codigo = 203, Descricao = "Contrato de Trabalho" }, "I", pdf, "PDF", campos);
 
-            var pasta = Directory.GetDirectories(StoreFixture.Server.Recebidos).OrderBy(d => d).Last();
-            Assert.Equal(pdf, File.ReadAllBytes(Path.Combine(pasta, "documento.pdf")));
-            var dados = JObject.Parse(File.ReadAllText(Path.Combine(pasta, "dados.json")));
+            byte[] recebido;
+            var dados = StoreFixture.LastReceived(out recebido);
+            Assert.Equal(pdf, recebido);
             Assert.Equal(5001, (int)dados["CodigoProcesso"]);
             Assert.Equal(203, (int)dados["CodigoTipoDocumento"]);
             Assert.Equal("52998224725", (string)dados["lstCampos"][0]["Valor"]);

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using DocumentService;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -51,6 +53,20 @@ namespace valleVex.Tests
         {
             Server = new DocumentServer(System.Configuration.ConfigurationManager.AppSettings["ExternalBaseUrl"], ServiceData);
             Server.Start();
+        }
+
+        /// <summary>How many uploads the stand-in has kept.</summary>
+        public static int ReceivedCount()
+        {
+            return Directory.Exists(Server.Recebidos) ? Directory.GetDirectories(Server.Recebidos).Length : 0;
+        }
+
+        /// <summary>The fields of the last upload the stand-in kept, and its PDF.</summary>
+        public static JObject LastReceived(out byte[] pdf)
+        {
+            var pasta = Directory.GetDirectories(Server.Recebidos).OrderBy(d => d).Last();
+            pdf = File.ReadAllBytes(Path.Combine(pasta, "documento.pdf"));
+            return JObject.Parse(File.ReadAllText(Path.Combine(pasta, "dados.json")));
         }
 
         public static void Clear()
