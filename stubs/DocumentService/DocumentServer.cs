@@ -162,7 +162,7 @@ namespace DocumentService
                 case "cnpj": return Validacao.isCNPJ(valor, false);
                 case "cpf_cnpj": return Validacao.isCPFCNPJ(valor, false);
                 case "ano_mes": return Validacao.isAnoMes(valor, false);
-                case "email": return Regex.IsMatch(valor ?? "", @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
+                case "email": return Regex.IsMatch(valor ?? "", @"^[^@\s]+@[^@\s]+$");
                 case "cep": return Regex.Replace(valor ?? "", "[^0-9]", "").Length == 8;
                 default: return false;
             }

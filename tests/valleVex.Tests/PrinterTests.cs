@@ -99,6 +99,8 @@ namespace valleVex.Tests
                 docs.SelectedNode = Ui.Node(docs, "Contrato de Trabalho");
                 Ui.Find<Control>(form, "NOM_FUNCIONARIO").Text = "Maria Alves";
                 Ui.Find<Control>(form, "NUM_CPF").Text = "11144477735";
+                Ui.Find<Control>(form, "DSC_EMAIL").Text = "maria@exemplo.com";
+                Ui.Find<Control>(form, "NUM_MATRICULA").Text = "4321";
                 Enviar(form);
             });
 
@@ -107,6 +109,8 @@ namespace valleVex.Tests
             Assert.Equal(5002, (int)dados["CodigoProcesso"]);
             Assert.Equal(203, (int)dados["CodigoTipoDocumento"]);
             Assert.Equal("Maria Alves", Campo(dados, "NOM_FUNCIONARIO"));
+            Assert.Equal("maria@exemplo.com", Campo(dados, "DSC_EMAIL"));
+            Assert.Equal("4321", Campo(dados, "NUM_MATRICULA"));
             Assert.Single(new RoverPrintDb().ArquivosEnviados);
         }
 

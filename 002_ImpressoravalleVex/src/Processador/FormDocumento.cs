@@ -1540,6 +1540,7 @@ namespace Processador
                     panelCamposDoc.Controls.Clear();
                     ItensFormulario = new Dictionary<string, CAMPO>();
                     codTipoProcesso = itensArvoreTipoProcesso.CodTipoProcesso;
+                    CarregaCamposTipoProcesso();
                     ArvoreDocumentalTipoProcesso arvoreDocumentalTipoProcesso = ws.ConsultarArvoreDocumentalTipoProcesso(itensArvoreTipoProcesso.CodTipoProcesso);
 
                     CarregaArvoreDocumentalTipoProcesso(arvoreDocumentalTipoProcesso.TiposDocumentos);
