@@ -14,10 +14,10 @@ namespace Lorvedex.Commom
         public const string FILE_TYPE = ".xml";
 
         /// <summary>
-        /// The date is captured once, when the element is created. A long-running process keeps the
-        /// year/month folder from that time, while Location's name suffix uses the current date.
+        /// The date is read on each use, so the year/month folder follows the current date as
+        /// Location's name suffix does.
         /// </summary>
-        DateTime CurrentDate = DateTime.Now;
+        DateTime CurrentDate { get { return DateTime.Now; } }
 
         [ConfigurationProperty("defaultDirectory", DefaultValue = "C:", IsRequired = false)]
         public string Directory
@@ -123,12 +123,11 @@ namespace Lorvedex.Commom
         }
 
         /// <summary>
-        /// Directory creation depends on GroupLogByDate, while Location picks the month folder
-        /// based on GroupFileByDate.
+        /// The year/month folders are created when Location uses them, that is with GroupFileByDate.
         /// </summary>
         private void CreateDirectories()
         {
-            if (GroupLogByDate)
+            if (GroupFileByDate)
             {
                 CreateYearDirectory();
                 CreateMonthDirectory();
@@ -145,8 +144,8 @@ namespace Lorvedex.Commom
         {
             try
             {
-                if (!System.IO.Directory.Exists(YearContainer))
-                    System.IO.Directory.CreateDirectory(YearContainer);
+                if (!System.IO.Directory.Exists(MonthContainer))
+                    System.IO.Directory.CreateDirectory(MonthContainer);
             }
             catch (Exception)
             {

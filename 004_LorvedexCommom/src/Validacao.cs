@@ -189,12 +189,9 @@ public static class Validacao
             short? ano = null;
             short? mes = null;
 
-            // The split uses the raw input rather than the digit-only copy. Year and month are
-            // therefore read as the parts before and after the first '/'.
-            var splitAnoMes = anoMes.Split('/');
-            
-            ano = short.Parse(splitAnoMes[0]);
-            mes = short.Parse(splitAnoMes[1]);
+            // Year and month are read from the digit-only copy: four digits, then two.
+            ano = short.Parse(cleanAnoMes.Substring(0, 4));
+            mes = short.Parse(cleanAnoMes.Substring(4, 2));
 
             //Valida se o ano é valido - SQL 1900 -> 2049
             if (ano < 1900 || ano > 2049)

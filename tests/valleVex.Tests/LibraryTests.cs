@@ -44,6 +44,8 @@ namespace valleVex.Tests
             Assert.False(Validacao.isAnoMes("2024/13", false));
             Assert.False(Validacao.isAnoMes("1899/12", false));
             Assert.False(Validacao.isAnoMes("2024/3", false));
+            Assert.True(Validacao.isAnoMes("202403", false));
+            Assert.True(Validacao.isAnoMes("2024-03", false));
             Assert.True(Validacao.isData("2024-02-29"));
             Assert.False(Validacao.isData("2023-02-29"));
         }
@@ -90,8 +92,12 @@ namespace valleVex.Tests
 
                 Assert.Equal("<Files />", File.ReadAllText(defaults.Location));
 
-                defaults.GroupFileByDate = false;
                 defaults.GroupLogByDate = false;
+                Directory.Delete(Path.GetDirectoryName(defaults.Location), true);
+                defaults.Initialize();
+                Assert.Equal(string.Format("{0}/logs/{1}/{2:00}/log.xml", root, now.Year, now.Month), defaults.Location);
+
+                defaults.GroupFileByDate = false;
                 Assert.Equal(root + "/logs/log.xml", defaults.Location);
             }
             finally
@@ -123,8 +129,8 @@ namespace valleVex.Tests
                 Assert.Same(user, membership.Session);
                 Assert.True(account.IsLogged);
                 var crypto = new DESCryptography();
-                Assert.NotEqual("ANA", account.GetCurrentUser().Username);
-                Assert.Equal("ANA", crypto.Decrypt(account.GetCurrentUser().Username));
+                Assert.Equal("ANA", account.GetCurrentUser().Username);
+                Assert.Equal("ANA", crypto.Decrypt(ConfigHelper.ReadSetting("USERNAME")));
                 Assert.Equal("segredo", crypto.Decrypt(ConfigHelper.ReadSetting("PASSWORD")));
                 Assert.Equal("11222333000181", crypto.Decrypt(ConfigHelper.ReadSetting("CNPJ_ESTABELECIMENTO")));
             }

@@ -74,6 +74,17 @@ namespace valleVex.Tests
         }
 
         [Fact]
+        public void AStoreThatCannotBeWrittenReachesTheCaller()
+        {
+            var data = Path.Combine(StoreFixture.AppData, "valleVex", "Data");
+            Directory.CreateDirectory(Path.Combine(data, "arquivo.json"));
+            Directory.CreateDirectory(Path.Combine(data, "arquivopendente.json"));
+
+            Assert.ThrowsAny<Exception>(() => NovoArquivo(7).Add());
+            Assert.ThrowsAny<Exception>(() => new Arquivo().DeleteAll(TipoArquivo.Send));
+        }
+
+        [Fact]
         public void GetCurrentFilesReadsTheDaysFile()
         {
             File.WriteAllText(Arquivo.NomeArquivo, "[{\"ID\":\"a1\",\"CodigoUsuario\":7}]");

@@ -153,7 +153,7 @@ namespace Lorvedex.Commom.Classes
         
         /// <summary>
         /// A new RoverPrintDb is opened on each call, so the store is reloaded from disk every
-        /// time. Any failure is swallowed, and a lock timeout returns silently.
+        /// time. A failure reaches the caller, and a lock timeout returns silently.
         /// </summary>
         public void Add()
         {
@@ -171,6 +171,7 @@ namespace Lorvedex.Commom.Classes
                     }
                     catch (Exception)
                     {
+                        throw;
                     }
                     finally
                     {
@@ -204,6 +205,7 @@ namespace Lorvedex.Commom.Classes
                     }
                     catch (Exception)
                     {
+                        throw;
                     }
                     finally
                     {
@@ -215,7 +217,7 @@ namespace Lorvedex.Commom.Classes
         }
         /// <summary>
         /// Empties either the sent list or the pending list as a whole, not just the current user's
-        /// entries. Errors are ignored.
+        /// entries. Errors reach the caller.
         /// </summary>
         public void DeleteAll(TipoArquivo tipo)
         {
@@ -240,6 +242,7 @@ namespace Lorvedex.Commom.Classes
                     }
                     catch (Exception)
                     {
+                        throw;
                     }
                     finally
                     {

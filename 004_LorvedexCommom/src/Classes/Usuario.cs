@@ -65,6 +65,8 @@ namespace Lorvedex.Commom.Classes
         internal string GetSenha()
         {
             var user = this.GetUser();
+            if (user == null || user.DSC_SENHA == null)
+                return null;
             DESCryptography cryptography = new DESCryptography();
 
             return Convert.ToBase64String(Encoding.UTF8.GetBytes(cryptography.Decrypt(user.DSC_SENHA)));
@@ -80,6 +82,7 @@ namespace Lorvedex.Commom.Classes
             }
             catch (Exception ex)
             {
+                throw;
             }
         }
 

@@ -314,6 +314,7 @@ namespace Lorvedex.Commom.Classes
 
                         var url = string.Format("{0}Api/Helper/ValidarCampo", ConfigurationManager.AppSettings["ExternalBaseUrl"]);
 
+                        webClient.Encoding = Encoding.UTF8;
                         webClient.Headers[HttpRequestHeader.ContentType] = "application/json;charset=utf-8";
 
                         var downloadString = webClient.UploadString(url, data);

@@ -31,7 +31,8 @@ namespace Lorvedex.Commom.Classes.Implementacao
         public UserBase GetCurrentUser()
         {
             UserBase user = new UserBase();
-            user.Username = ConfigHelper.ReadSetting("USERNAME");
+            string username = ConfigHelper.ReadSetting("USERNAME");
+            user.Username = string.IsNullOrEmpty(username) ? username : new DESCryptography().Decrypt(username);
 
             return user;
         }
