@@ -74,6 +74,7 @@ namespace valleVex.Tests
             Assert.Equal("1234.56", Campo(dados, "VAL_RECIBO"));
             var enviado = new RoverPrintDb().ArquivosEnviados.Single();
             Assert.True(enviado.Success);
+            Assert.Equal(UploadStatus.Concluido, enviado.Status);
             Assert.Equal(1, enviado.CodigoUsuario);
             Assert.Empty(new RoverPrintDb().ArquivosPendentes);
         }
@@ -133,6 +134,55 @@ namespace valleVex.Tests
             Assert.Equal(new[] { "O campo CPF é obrigatório", "O Valor digitado para o campo CPF é inválido." }, messages);
             Assert.Equal(antes, StoreFixture.ReceivedCount());
             Assert.Empty(new RoverPrintDb().Arquivos);
+        }
+
+        [Fact]
+        public void FolderSelectionsAreRefusedWithAMessage()
+        {
+            new Usuario().Login("ANA", "ana123", false);
+            var antes = StoreFixture.ReceivedCount();
+            FormDocumento form = null;
+
+            var messages = Ui.Run(() =>
+            {
+                form = OpenRecibo();
+                Ui.Find<Control>(form, "NUM_CPF").Text = "52998224725";
+                var org = Ui.Find<TreeView>(form, "trvArvoreOrganizacional");
+                org.SelectedNode = Ui.Node(org, "Filial Sul");
+                Enviar(form);
+                org.SelectedNode = Ui.Node(org, "Loja Porto Alegre");
+                var docs = Ui.Find<TreeView>(form, "treeView");
+                docs.SelectedNode = Ui.Node(docs, "Fiscal");
+                Enviar(form);
+                Assert.False(form.IsDisposed);
+                form.Dispose();
+            }, DialogResult.No);
+
+            Assert.Equal(new[] { "Nenhum item da Árvore Organizacional selecionado!", "Nenhum indexador foi preenchido. Deseja enviar documentos sem classificar?" }, messages);
+            Assert.Equal(antes, StoreFixture.ReceivedCount());
+        }
+
+        [Fact]
+        public void FieldsThatFailToLoadAreReported()
+        {
+            new Usuario().Login("ANA", "ana123", false);
+            FormDocumento form = null;
+
+            var messages = Ui.Run(() =>
+            {
+                form = new FormDocumento("job", job);
+                form.Show();
+                var tabs = Ui.Find<TabControl>(form, "tabControle");
+                tabs.SelectedTab = tabs.TabPages["tabCaptura"];
+                var docs = Ui.Find<TreeView>(form, "treeView");
+                StoreFixture.Server.Stop();
+                try { docs.SelectedNode = Ui.Node(docs, "Recibo"); }
+                finally { StoreFixture.StartService(); }
+                form.Dispose();
+            });
+
+            Assert.Equal(new[] { "Ocorreu um erro ao carregar os campos do documento." }, messages);
+            Assert.Empty(form.ItensFormulario);
         }
 
         [Fact]
@@ -215,7 +265,7 @@ namespace valleVex.Tests
         {
             new Usuario().Login("ANA", "ana123", false);
 
-            Ui.Run(() =>
+            var messages = Ui.Run(() =>
             {
                 var form = new FormDocumento("job", job);
                 form.Show();
@@ -223,6 +273,7 @@ namespace valleVex.Tests
                 TypeIn(Ui.Find<TextBox>(form, "textFilterArvOrganizacional"), "curi");
                 Assert.Equal(new[] { "Loja Curitiba" }, Leaves(org));
                 Assert.Single(org.Nodes[0].Nodes);
+                Assert.Equal("Loja Curitiba", org.SelectedNode.Text);
 
                 var tabs = Ui.Find<TabControl>(form, "tabControle");
                 tabs.SelectedTab = tabs.TabPages["tabCaptura"];
@@ -234,6 +285,8 @@ namespace valleVex.Tests
                 var tipos = Ui.Find<TreeView>(form, "trvTiposProcesso");
                 TypeIn(Ui.Find<TextBox>(form, "textFilterArvoreProcesso"), "resc");
                 Assert.Equal(new[] { "Rescisão" }, tipos.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                org.SelectedNode = org.Nodes[0];
+                Assert.Equal("Loja Curitiba", org.SelectedNode.Text);
 
                 docs.SelectedNode = Ui.Node(docs, "Nota Fiscal");
                 var numerador = Ui.Find<Control>(form, "panelCamposDoc").Controls.Find("NUM_PROTOCOLO", false);
@@ -246,8 +299,23 @@ namespace valleVex.Tests
 
                 var categoria = Ui.Find<ComboBox>(form, "COD_CATEGORIA");
                 Assert.Equal(new[] { "-- Selecione --", "Compra", "Venda", "Serviço" }, categoria.Items.Cast<System.Collections.Generic.KeyValuePair<int?, string>>().Select(i => i.Value));
+
+                TypeIn(Ui.Find<TextBox>(form, "textFilter"), "");
+                docs.SelectedNode = Ui.Node(docs, "Holerite");
+                var cpfCnpj = Ui.Find<Control>(form, "NUM_CPF_CNPJ");
+                cpfCnpj.Text = "11111111111";
+                typeof(Control).GetMethod("OnLostFocus", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(cpfCnpj, new object[] { EventArgs.Empty });
+
+                var db = new RoverPrintDb();
+                var usuario = db.Usuarios.Single();
+                usuario.ArvoreDocumental.ArvoreDocumental = usuario.ArvoreDocumental.ArvoreDocumental[0].Itens;
+                db.Usuarios.Update(usuario);
+                TypeIn(Ui.Find<TextBox>(form, "textFilter"), "xyz");
+                Assert.Empty(docs.Nodes);
                 form.Dispose();
             });
+
+            Assert.Equal(new[] { "O Valor digitado para o campo CPF ou CNPJ é inválido." }, messages);
         }
 
         [Fact]

@@ -33,12 +33,13 @@ namespace ImpressoravalleVex
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                IO.Log(ex.ToString());
             }
 
             // A new, empty ProcessResult is always returned, whether the dialog opened, sign-in
-            // was refused or an exception was swallowed.
+            // was refused or an exception was logged.
             ProcessResult result = new ProcessResult();
             return result;
         }
@@ -74,6 +75,7 @@ namespace ImpressoravalleVex
             // ShowDialog blocks only this worker thread; Process has already returned its result
             // by then.
             page.ShowDialog(); //open the window
+            page.Dispose();
         }
 
     }

@@ -38,6 +38,7 @@ namespace Processador
         private int _contEstebelecimento;
         private TreeNode _dscItem = null;
         private TreeNode _dscTipoProcesso = null;
+        private TreeNode _dscTipoDocumento = null;
         private TreeNode _dscDocumentoProcesso = null;
         private int _countTiposDocumentos = 0;
         private int _countTiposProcesso = 0;
@@ -109,7 +110,7 @@ namespace Processador
             }
             catch (Exception ex)
             {
-                ex.ToString();
+                MessageBox.Show(ex.Message, "Atenção");
             }
             finally
             {
@@ -151,7 +152,7 @@ namespace Processador
                         node.Tag = itens;
                         node.SelectedImageIndex = 1;
                         _countTiposDocumentos++;
-                        _dscItem = node;
+                        _dscTipoDocumento = node;
                     }
                 }
 
@@ -163,8 +164,8 @@ namespace Processador
 
             treeView.EndUpdate();
             treeView.ExpandAll();
-            // Needs at least one root item; an empty tree throws here.
-            treeView.Nodes[0].EnsureVisible();
+            if (treeView.Nodes.Count > 0)
+                treeView.Nodes[0].EnsureVisible();
             treeView.HideSelection = false;
         }
 
@@ -241,7 +242,8 @@ namespace Processador
                 }
                 trvTiposProcesso.EndUpdate();
                 trvTiposProcesso.ExpandAll();
-                trvTiposProcesso.Nodes[0].EnsureVisible();
+                if (trvTiposProcesso.Nodes.Count > 0)
+                    trvTiposProcesso.Nodes[0].EnsureVisible();
                 trvTiposProcesso.HideSelection = false;
                 if (!indUtilizaProcesso)
                     tabControle.TabPages.Remove(tabControle.TabPages[0]);
@@ -277,7 +279,7 @@ namespace Processador
                 }
 
                 // Keys are NOM_CAMPO. A name already in the dictionary makes Add throw, and the
-                // catch then leaves the fields loaded so far.
+                // error reaches the caller.
                 foreach (CAMPOS enviarDocsEntity in camposJson.CAMPOS_TIPO_PROCESSO.CAMPOS)
                 {
                     ItensFormulario.Add(enviarDocsEntity.CAMPO.NOM_CAMPO, enviarDocsEntity.CAMPO);
@@ -287,6 +289,7 @@ namespace Processador
             catch (Exception e)
             {
                 closeWait();
+                throw;
             }
             finally
             {
@@ -333,6 +336,7 @@ namespace Processador
             trvArvoreOrganizacional.Nodes.Clear();
 
             trvArvoreOrganizacional.BeginUpdate();
+            _contEstebelecimento = 0;
             foreach (ItensArvoreOrganizacional itens in arvoreOrganizacional)
             {
                 TreeNode node = null;
@@ -364,7 +368,8 @@ namespace Processador
 
             trvArvoreOrganizacional.EndUpdate();
             trvArvoreOrganizacional.ExpandAll();
-            trvArvoreOrganizacional.Nodes[0].EnsureVisible();
+            if (trvArvoreOrganizacional.Nodes.Count > 0)
+                trvArvoreOrganizacional.Nodes[0].EnsureVisible();
             trvArvoreOrganizacional.HideSelection = false;
 
             // When exactly one establishment is listed, it is selected and highlighted so the user
@@ -430,7 +435,7 @@ namespace Processador
                         node.SelectedImageIndex = 1;
                         node.Tag = itens2;
                         _countTiposDocumentos++;
-                        _dscItem = node;
+                        _dscTipoDocumento = node;
                     }
                 }
 
@@ -462,8 +467,8 @@ namespace Processador
                         node.ImageIndex = 1;
                         node.SelectedImageIndex = 1;
                         node.Tag = itens2;
-                        _countTiposDocumentos++;
-                        _dscItem = node;
+                        _countTiposProcesso++;
+                        _dscTipoProcesso = node;
                     }
                 }
 
@@ -576,7 +581,8 @@ namespace Processador
                                 // to the CPF mask while the digit count fits a CPF.
                                 maskTxt = new MaskedTextBox("99,999,999/9999-99");
                                 maskTxt.KeyPress += new KeyPressEventHandler(maskTxt_KeyPress);
-                                maskTxt.LostFocus += new EventHandler(maskTxt_LostFocus);
+                                if (string.IsNullOrEmpty(campo.DSC_CLASSE_VALIDACAO))
+                                    maskTxt.LostFocus += new EventHandler(maskTxt_LostFocus);
                             }
                             else
                             {
@@ -610,7 +616,8 @@ namespace Processador
                         else if (campo.NOM_CAMPO == "NUM_CPF_CNPJ")
                         {
                             maskTxt.KeyPress += new KeyPressEventHandler(maskTxt_KeyPress);
-                            maskTxt.LostFocus += new EventHandler(maskTxt_LostFocus);
+                            if (string.IsNullOrEmpty(campo.DSC_CLASSE_VALIDACAO))
+                                maskTxt.LostFocus += new EventHandler(maskTxt_LostFocus);
                         }
 
                         maskTxt.Name = campo.NOM_CAMPO;
@@ -1070,7 +1077,7 @@ namespace Processador
                     {
                         // getComboboxText has already turned the placeholder text into "", so an
                         // unselected combo fails the required check below.
-                        valor = getComboboxText(currentControl).ToString();
+                        valor = getComboboxText(currentControl) ?? string.Empty;
                         codCampoLista = getComboboxValue(currentControl).ToString();
                         if ((indCamposPreenchido) && (item.Value.IND_OBRIGATORIO == "S") && (string.IsNullOrEmpty(valor.Replace(".", "").Replace(",", "").Replace("-", "").Replace("/", "").Trim()) || String.IsNullOrEmpty(codCampoLista)))
                         {
@@ -1145,7 +1152,7 @@ namespace Processador
             String valor = string.Empty;
             var id = Guid.NewGuid().ToString();
             Arquivo arquivo = new Arquivo();
-            String txtNewFilename = Path.GetTempFileName();
+            String txtNewFilename = string.Empty;
             string error = string.Empty;
             List<Campo> campos = new List<Campo>();
             Usuario usuario = new Usuario().GetUser();
@@ -1208,13 +1215,12 @@ namespace Processador
 
                     var nodeEstab = trvArvoreOrganizacional.SelectedNode;
 
-                    if(nodeEstab == null)
+                    // A folder node has no CodEstabelecimento and is refused like no selection.
+                    if(nodeEstab == null || !((ItensArvoreOrganizacional)nodeEstab.Tag).CodEstabelecimento.HasValue)
                     {
                         throw new ArgumentException("Nenhum item da Árvore Organizacional selecionado!");
                     }
 
-                    // A folder node has no CodEstabelecimento. Reading .Value on it throws, and
-                    // that exception lands in the general catch below.
                     ItensArvoreOrganizacional estabelecimentoEntity = ((ItensArvoreOrganizacional)((TreeView)this.trvArvoreOrganizacional).SelectedNode.Tag);
                     estabelecimento = new Estabelecimento() { Codigo = estabelecimentoEntity.CodEstabelecimento.Value, Descricao = estabelecimentoEntity.DscItem };
 
@@ -1310,6 +1316,7 @@ namespace Processador
                 // inverse of indCamposPreenchido, which the process tab always forces to true.
                 WsMyDocs.UploadDocumento(codProcesso, !indCamposPreenchido, tipoProcesso.Codigo, estabelecimento, tipoDocumento,"I", FileToByteArray(txtNewFilename), "PDF", campos);
                 saveArquivo = true;
+                uploadStatus = UploadStatus.Concluido;
 
                 this.Dispose();
                 closeWait();
@@ -1461,7 +1468,7 @@ namespace Processador
 
         /// <summary>
         /// Selecting a document type loads its fields and redraws the document-tab panel. Folders
-        /// have no CodTipoDocumento; for them only the panel is emptied.
+        /// have no CodTipoDocumento; for them the panel and the fields are emptied.
         /// </summary>
         private void treeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
@@ -1474,6 +1481,8 @@ namespace Processador
                 {
                     this.treeView.SelectedNode.ForeColor = Color.Black;
                     panelCamposDoc.Controls.Clear();
+                    ItensFormulario = new Dictionary<string, CAMPO>();
+                    codTipoDocumento = null;
                     return;
                 }
 
@@ -1501,6 +1510,10 @@ namespace Processador
             }
             catch
             {
+                panelCamposDoc.Controls.Clear();
+                ItensFormulario = new Dictionary<string, CAMPO>();
+                codTipoDocumento = null;
+                MessageBox.Show("Ocorreu um erro ao carregar os campos do documento.", "Atenção");
             }
             
         }
@@ -1523,6 +1536,7 @@ namespace Processador
                 {
                     this.trvTiposProcesso.SelectedNode.ForeColor = Color.Black;
                     panelCamposDoc.Controls.Clear();
+                    ItensFormulario = new Dictionary<string, CAMPO>();
                     this.trvArvoreDocumentalProcesso.Nodes.Clear();
                     return;
                 }
