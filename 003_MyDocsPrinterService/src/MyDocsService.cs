@@ -77,7 +77,14 @@ namespace MyDocsPrinterService
                 string SafePrintDataPath = System.IO.Path.Combine(commondataFolder, @"valleVex");
                 IO.Log("Serviço de Impressao valleVex Inicializado");
                 string filesPath = System.IO.Path.Combine(SafePrintDataPath, "Temp");
-                iomh.StartMonitor(filesPath);
+                try
+                {
+                    iomh.StartMonitor(filesPath);
+                }
+                catch (Exception e)
+                {
+                    IO.Log(string.Format("Erro ao monitorar {0} {1} {2}", filesPath, Environment.NewLine, e.Message));
+                }
                 IO.Log("Serviço valleVex Inicializado");
                 // Each step has its own try so a failed upload still lets the data send run, and
                 // an error never ends the loop.
