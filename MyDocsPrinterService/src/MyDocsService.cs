@@ -12,7 +12,7 @@ namespace MyDocsPrinterService
 {
     public partial class MyDocsService : ServiceBase
     {
-        private Task taskUpdaload;
+        private Task taskUpload;
         private Task taskEnvio;
         private Task taskDelete;
         private IOMonitorHelper iomh;
@@ -26,9 +26,9 @@ namespace MyDocsPrinterService
 
             try
             {
-                // RUn never returns, so it is started on a thread-pool thread through BeginInvoke
+                // Run never returns, so it is started on a thread-pool thread through BeginInvoke
                 // and OnStart can return to the service controller.
-                ThreadStart work = new ThreadStart(() => RUn());
+                ThreadStart work = new ThreadStart(() => Run());
                 work.BeginInvoke(null, null);
             }
             catch (Exception)
@@ -54,7 +54,7 @@ namespace MyDocsPrinterService
             envioSafeDocs.Process();
         }
 
-        static void DelteFiles()
+        static void DeleteFiles()
         {
             string commondataFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             string SafePrintDataPath = System.IO.Path.Combine(commondataFolder, @"valleVex\Temp");
@@ -68,7 +68,7 @@ namespace MyDocsPrinterService
             lfluserd.ForEach(f => f.Delete());
         }
 
-        public static void RUn()
+        public static void Run()
         {
             while (true)
             {
