@@ -28,7 +28,6 @@ namespace ZalvoRia
 
         protected override void OnStartup(StartupEventArgs e)
         {
-            var UseDb = WsMyDocs.GetToken();
             iomh = new IOMonitorHelper();
 
 
@@ -43,7 +42,6 @@ namespace ZalvoRia
             if (!Directory.Exists(tempPath))
                 Directory.CreateDirectory(tempPath);
 
-            var x64 = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432"));
  
             AutoUpdater.Start(ConfigHelper.ReadSetting("UpdaterUrl"));
             // Monitoring starts before the login window is shown, so files dropped there are

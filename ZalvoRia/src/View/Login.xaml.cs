@@ -47,11 +47,11 @@ namespace ZalvoRia.View
 
 
 				var directoryFiles = new DirectoryInfo(filesDir);
-				var myFilesToDelte = directoryFiles.GetFiles().Where(f => f.CreationTime < DateTime.Now.Subtract(TimeSpan.FromDays(1))).ToList();
+				var myFilesToDelete = directoryFiles.GetFiles().Where(f => f.CreationTime < DateTime.Now.Subtract(TimeSpan.FromDays(1))).ToList();
 
 				// Any failure, such as a missing folder or a locked file, is swallowed, and a
 				// failure in the first folder skips the second.
-				myFilesToDelte.ForEach(f => f.Delete());
+				myFilesToDelete.ForEach(f => f.Delete());
 			}
 			catch (Exception)
 			{
@@ -90,7 +90,6 @@ namespace ZalvoRia.View
 		/// </summary>
 		private void ShowProgressDialog(object sender, RoutedEventArgs e)
 		{
-			var authenticate = new AUTENTICACAOUSUARIO();
 			Usuario usuario = new Usuario();
 			var error = false;
 			var mensagem = string.Empty;

@@ -34,9 +34,7 @@ namespace ZalvoRia.View.ItemEnviado
                 model = new ItemEnviadoViewModel();
                 this.DataContext = model;
 
-                string currentpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
-                m_Watcher = new FileSystemWatcher();
                 m_Watcher = new FileSystemWatcher();
                 var dir = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                 var roverpath = Path.Combine(dir, "valleVex");

@@ -32,12 +32,6 @@ namespace ZalvoRia.View.ItemPendente
                 model = new ItemPendenteViewModel();
                 this.DataContext = model;
 
-                var usuario = new Usuario().GetUser();
-
-
-                string currentpath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-
-
                 // Watches the per-user AppData Data folder for .json files, a different folder
                 // from the shared Temp folder watched at startup.
                 m_Watcher = new FileSystemWatcher();
@@ -78,7 +72,7 @@ namespace ZalvoRia.View.ItemPendente
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            gridPendentes.ItemsSource = GetEmployeeList();
+            gridPendentes.ItemsSource = GetArquivosPendentes();
         }
 
         /// <summary>
@@ -92,7 +86,7 @@ namespace ZalvoRia.View.ItemPendente
 
         }
 
-        private ObservableCollection<Arquivo> GetEmployeeList()
+        private ObservableCollection<Arquivo> GetArquivosPendentes()
         {
             return new ItemPendenteViewModel().Arquivos;
         }
