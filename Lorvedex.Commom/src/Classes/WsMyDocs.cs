@@ -242,8 +242,6 @@ namespace Lorvedex.Commom.Classes
         {
             try
             {
-                var sb = new StringBuilder();
-
                 Usuario user = new Usuario().GetUser();
 
                 if (user != null)
@@ -342,8 +340,6 @@ namespace Lorvedex.Commom.Classes
         {
             try
             {
-                var sb = new StringBuilder();
-
                 Usuario user = new Usuario().GetUser();
 
                 if (user != null)

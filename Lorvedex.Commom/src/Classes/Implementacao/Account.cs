@@ -23,9 +23,9 @@ namespace Lorvedex.Commom.Classes.Implementacao
             Thread.Sleep(5000);
             provider.CreateSession(user);
             ICryptography cryptography = new DESCryptography();
-            ConfigHelper.AddSetting("USERNAME", cryptography.Encrypt((user as UserBase).Username));
-            ConfigHelper.AddSetting("PASSWORD", cryptography.Encrypt((user as UserBase).Password));
-            ConfigHelper.AddSetting("CNPJ_ESTABELECIMENTO", cryptography.Encrypt((user as UserBase).Estabelecimento.CNPJ));
+            ConfigHelper.AddSetting("USERNAME", cryptography.Encrypt(user.Username));
+            ConfigHelper.AddSetting("PASSWORD", cryptography.Encrypt(user.Password));
+            ConfigHelper.AddSetting("CNPJ_ESTABELECIMENTO", cryptography.Encrypt(user.Estabelecimento.CNPJ));
         }
 
         public UserBase GetCurrentUser()
