@@ -40,8 +40,7 @@ namespace ImpressoravalleVex
 
             // A new, empty ProcessResult is always returned, whether the dialog opened, sign-in
             // was refused or an exception was logged.
-            ProcessResult result = new ProcessResult();
-            return result;
+            return new ProcessResult();
         }
 
         private void RunElevated(string fileName)

@@ -52,7 +52,7 @@ namespace Processador
         /// Keyed by NOM_CAMPO, which is also the Name of each input control in panelCamposDoc.
         /// </summary>
         public IDictionary<string, CAMPO> ItensFormulario { get; set; }
-        private Form1 wait;
+        private FormAguarde wait;
         private int? codTipoDocumento = null;
         private Control _auxCntrolDocumento;
         int? codProcesso = null;
@@ -79,7 +79,6 @@ namespace Processador
             CarregaTiposProcessos(new Usuario().GetUser().ArvoreTipoProcesso.TiposProcessos);
             CarregaComboEstabelecimento();
             this.textFilter.KeyUp += new KeyEventHandler(textFilter_KeyUp);
-            Usuario usuario = new Usuario().GetUser() ?? new Usuario();
         }
 
         /// <summary>
@@ -760,9 +759,6 @@ namespace Processador
         {
             WsMyDocs WS = new WsMyDocs();
             Control currentControl;
-            String valor = String.Empty;
-            String codCampoLista = String.Empty;
-            List<Campo> campos = new List<Campo>();
             string nomeObjeto = ((Control)sender).Name;
             String novoNumero;
             foreach (KeyValuePair<string, CAMPO> item in ItensFormulario)
@@ -781,7 +777,7 @@ namespace Processador
                             // The next number comes from the server. The box is read-only, so it
                             // can only be filled through this button.
                             novoNumero = WS.ProximoNumerador(item.Value.COD_CAMPO);
-                            (currentControl as TextBox).Text = novoNumero.ToString();
+                            (currentControl as TextBox).Text = novoNumero;
                         }
                         catch (Exception ex)
                         {
@@ -795,9 +791,6 @@ namespace Processador
         private void BtnClear_Click(object sender, EventArgs e)
         {
             Control currentControl;
-            String valor = String.Empty;
-            String codCampoLista = String.Empty;
-            List<Campo> campos = new List<Campo>();
             string nomeObjeto = ((Control)sender).Name;
             foreach (KeyValuePair<string, CAMPO> item in ItensFormulario)
             {
@@ -1148,7 +1141,6 @@ namespace Processador
 
         private void button1_Click(object sender, EventArgs e)
         {
-            Control panel = this.Controls["painelFormulario"];
             String valor = string.Empty;
             var id = Guid.NewGuid().ToString();
             Arquivo arquivo = new Arquivo();
@@ -1221,7 +1213,7 @@ namespace Processador
                         throw new ArgumentException("Nenhum item da Árvore Organizacional selecionado!");
                     }
 
-                    ItensArvoreOrganizacional estabelecimentoEntity = ((ItensArvoreOrganizacional)((TreeView)this.trvArvoreOrganizacional).SelectedNode.Tag);
+                    ItensArvoreOrganizacional estabelecimentoEntity = ((ItensArvoreOrganizacional)this.trvArvoreOrganizacional.SelectedNode.Tag);
                     estabelecimento = new Estabelecimento() { Codigo = estabelecimentoEntity.CodEstabelecimento.Value, Descricao = estabelecimentoEntity.DscItem };
 
                     //Caso a selecionado a  tabCaptura.
@@ -1238,7 +1230,7 @@ namespace Processador
 
                         if (nodeTipoDoc != null)
                         {
-                            ItensArvoreDocumental documento = ((ItensArvoreDocumental)((TreeView)this.treeView).SelectedNode.Tag);
+                            ItensArvoreDocumental documento = ((ItensArvoreDocumental)this.treeView.SelectedNode.Tag);
                             tipoDocumento = new TipoDocumento() { Codigo = codTipoDocumento, Descricao = documento.DscItem };
                         }
                     }
@@ -1351,7 +1343,7 @@ namespace Processador
             }
             catch (ArgumentException ex2)
             {
-                MessageBox.Show(ex2.Message.ToString(), "Atenção");
+                MessageBox.Show(ex2.Message, "Atenção");
             }
             catch (Exception ex)
             {
@@ -1450,7 +1442,7 @@ namespace Processador
         {
             if (wait == null)
             {
-                wait = new Form1(this);
+                wait = new FormAguarde(this);
                 wait.Show();
                 Application.DoEvents();
             }
@@ -1475,8 +1467,7 @@ namespace Processador
             try
             {
                 altura = 0;
-                int imgIndex = this.treeView.SelectedNode.ImageIndex;
-                ItensArvoreDocumental itensArvoreDocumental = (((TreeView)this.treeView).SelectedNode.Tag as ItensArvoreDocumental);
+                ItensArvoreDocumental itensArvoreDocumental = (this.treeView.SelectedNode.Tag as ItensArvoreDocumental);
                 if (!itensArvoreDocumental.CodTipoDocumento.HasValue)
                 {
                     this.treeView.SelectedNode.ForeColor = Color.Black;
@@ -1529,8 +1520,7 @@ namespace Processador
 
                 var ws = new WsMyDocs();
                 altura = 0;
-                int imgIndex = this.trvTiposProcesso.SelectedNode.ImageIndex;
-                ItensArvoreTipoProcesso itensArvoreTipoProcesso = (((TreeView)this.trvTiposProcesso).SelectedNode.Tag as ItensArvoreTipoProcesso);
+                ItensArvoreTipoProcesso itensArvoreTipoProcesso = (this.trvTiposProcesso.SelectedNode.Tag as ItensArvoreTipoProcesso);
 
                 if (!itensArvoreTipoProcesso.IndFolha)
                 {
@@ -1607,7 +1597,7 @@ namespace Processador
         {
             this.trvArvoreOrganizacional.BackColor = System.Drawing.Color.White;
             this.trvArvoreOrganizacional.ForeColor = System.Drawing.Color.Black;
-            ItensArvoreOrganizacional itensArvoreOrganizacional = (((TreeView)this.trvArvoreOrganizacional).SelectedNode.Tag as ItensArvoreOrganizacional);
+            ItensArvoreOrganizacional itensArvoreOrganizacional = (this.trvArvoreOrganizacional.SelectedNode.Tag as ItensArvoreOrganizacional);
             if (!itensArvoreOrganizacional.CodEstabelecimento.HasValue)
             {
                 if (_contEstebelecimento == 1)
@@ -1629,7 +1619,7 @@ namespace Processador
         private void trvArvoreDocumentalProcesso_AfterSelect(object sender, TreeViewEventArgs e)
         {
             altura = 0;
-            ItensArvoreDocumentalTipoProcesso itensArvoreDocumentalTipoProcesso = (((TreeView)this.trvArvoreDocumentalProcesso).SelectedNode.Tag as ItensArvoreDocumentalTipoProcesso);
+            ItensArvoreDocumentalTipoProcesso itensArvoreDocumentalTipoProcesso = (this.trvArvoreDocumentalProcesso.SelectedNode.Tag as ItensArvoreDocumentalTipoProcesso);
             
             WsMyDocs ws = new WsMyDocs();
             codTipoDocumento = itensArvoreDocumentalTipoProcesso.CodTipoDocumento;
@@ -1750,7 +1740,7 @@ namespace Processador
             WsMyDocs ws = new WsMyDocs();
             if (this.trvTiposProcesso.SelectedNode != null)
             {
-                ItensArvoreTipoProcesso tipoProcesso = (((TreeView)this.trvTiposProcesso).SelectedNode.Tag as ItensArvoreTipoProcesso);
+                ItensArvoreTipoProcesso tipoProcesso = (this.trvTiposProcesso.SelectedNode.Tag as ItensArvoreTipoProcesso);
                 if (tipoProcesso.IndFolha)
                     codTipoProcesso = tipoProcesso.CodTipoProcesso;
                 else
@@ -1758,7 +1748,7 @@ namespace Processador
             }
             if(this.trvArvoreOrganizacional.SelectedNode != null)
             {
-                ItensArvoreOrganizacional estabelecimentoProcesso = (((TreeView)this.trvArvoreOrganizacional).SelectedNode.Tag as ItensArvoreOrganizacional);
+                ItensArvoreOrganizacional estabelecimentoProcesso = (this.trvArvoreOrganizacional.SelectedNode.Tag as ItensArvoreOrganizacional);
                 codEstabelecimento = estabelecimentoProcesso.CodEstabelecimento;
             }
 

@@ -6,9 +6,9 @@ namespace Processador
     /// <summary>
     /// The small wait form shown over its owner while the form calls the service.
     /// </summary>
-    public class Form1 : Form
+    public class FormAguarde : Form
     {
-        public Form1(Form owner)
+        public FormAguarde(Form owner)
         {
             this.Owner = owner;
             this.FormBorderStyle = FormBorderStyle.None;
